@@ -116,6 +116,7 @@ void Awake()
         // based names and button states.
         UI3_Reload(0);
         tap=GameObject.Find("Tapjoymain").GetComponent<Tapjoymain>();
+        InitializeIAP();
 
 	}
 
@@ -310,7 +311,7 @@ void Awake()
                 {
                     j=0;
                 }
-                else if(item_availableToPurchase[i-3]==false)
+                else if(item_availableToPurchase[itemNo[i-3]]==false)
                 {
                     j=0;
                 }

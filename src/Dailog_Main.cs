@@ -1,0 +1,4 @@
+public class Dailog_Main
+{
+    public static string dailog_text;
+}

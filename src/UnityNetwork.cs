@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UnityNetwork
+{
+    public static bool isConnecting
+    {
+        get { return Application.internetReachability!=NetworkReachability.NotReachable; }
+    }
+}
