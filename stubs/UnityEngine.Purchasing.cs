@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable }
+    public enum ProductType { Consumable }
     public enum PurchaseProcessingResult { Complete }
     public enum InitializationFailureReason { PurchasingUnavailable }
     public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction }
