@@ -70,10 +70,9 @@ namespace UnityEngine.Purchasing
     public class ConfigurationBuilder : IGooglePlayConfiguration
     {
         internal List<ProductDefinition> products = new List<ProductDefinition>();
-        internal string publicKey;
         public static ConfigurationBuilder Instance(StandardPurchasingModule module) { return new ConfigurationBuilder(); }
         public T Configure<T>() { return (T)(object)this; }
-        public void SetPublicKey(string key) { publicKey = key; }
+        public void SetPublicKey(string key) { } // the stand-in store signs nothing
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
             products.Add(new ProductDefinition { id = id, storeSpecificId = id, type = type });
