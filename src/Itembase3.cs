@@ -6,6 +6,7 @@ using UnityEngine.Networking;
 using UnityEngine.Purchasing;
 using UnityEngine.Purchasing.Security;
 using System.Numerics;
+using Vector3=UnityEngine.Vector3;
 
 public class Itembase3:MonoBehaviour,IIAPListener
 {
